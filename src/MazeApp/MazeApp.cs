@@ -2,6 +2,8 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
+public delegate void PlayAudioCallback();
+
 public class SoundManager : MonoBehaviour
 {
   private AudioSource _audioSource;
