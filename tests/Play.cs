@@ -49,8 +49,8 @@ namespace Tests
 
 		public static void ClearEnemies() { foreach (GameObject e in GameObject.FindGameObjectsWithTag("sphere")) UnityEngine.Object.Destroy(e); }
 
-		/// <summary>Puts an object onto Unity-chan, as if it had run into her.</summary>
-		public static void OntoUnitychan(GameObject o) { o.transform.position = Find("unitychan").transform.position; }
+		/// <summary>Puts an object against Unity-chan, as if it had run into her.</summary>
+		public static void OntoUnitychan(GameObject o) { o.transform.position = Find("unitychan").transform.position + new Vector3(0.5f, 0, 0); }
 
 		public void Dispose() { File.Delete(_prefs); }
 	}
