@@ -197,5 +197,143 @@ namespace Tests
 				Assert.Contains("HiScore=500", play.Prefs());
 			}
 		}
+
+		[Fact]
+		public void M7_ReachingTheGoalClearsTheStageScoresDoubleWithBonusAndUnlocksTheNext()
+		{
+			using (Play play = new Play("StageLevel=3")) {
+				play.Start("1 - 3");
+				int time = Time(play.Screen());
+				string end = ReachGoal(play);
+				Assert.Contains("log: ゴール", end);
+				Assert.Contains("text \"STAGE CLEAR!!\"", end);
+				Assert.Contains("sound: rocket_whoosh_rnd_01\nsound: uni1474", end);
+				Match score = Regex.Match(play.Screen(), "label score \"NEW RECORD!!\\\\nSCORE : (\\d+)\"");
+				Assert.Equal((100 * 4 + Play.App._MazeSize * time) * 2 + 2600, int.Parse(score.Groups[1].Value));
+				string screen = play.Screen();
+				Assert.Contains("label title \"S T A G E  C L E A R !\"", screen);
+				Assert.Contains("button next", screen);
+				Assert.Contains("HiScore=" + score.Groups[1].Value + "\nReviewRequest=1\nSelectStageKey=12\nStageLevel=4\n", play.Prefs());
+			}
+			using (Play play = new Play("StageLevel=5")) {
+				play.Start("1 - 2");
+				ReachGoal(play);
+				Assert.Contains("ReviewRequest=0\nSelectStageKey=11\nStageLevel=5\n", play.Prefs());
+			}
+		}
+
+		[Fact]
+		public void M8_ResultButtonsReplayGoToTheNextStageShareAndGoHome()
+		{
+			using (Play play = new Play("StageLevel=2")) {
+				play.Start();
+				ReachGoal(play);
+				Assert.Contains("open: http://line.me/R/msg/text/?3D+Action", play.Do("click line"));
+				Assert.Contains("open: http://blog.example/brightfield/entry-12022618736.html", play.Do("click unisonApp"));
+				Assert.Contains("open: https://play.google.com/store/apps/details?id=YOUR_DF_PACKAGE_ID&hl=ja", play.Do("click iconDF"));
+				string replay = play.Do("click replay", "wait 5", "screen");
+				Assert.Contains("text \"STAGE1-1\"", replay);
+				Assert.Contains("enemies 4, items 6", replay);
+				ReachGoal(play);
+				string next = play.Do("click next", "wait 5", "screen");
+				Assert.Contains("text \"STAGE1-2\"", next);
+				Assert.Contains("enemies 8, items 10", next);
+				ReachGoal(play);
+				string home = play.Do("click home", "wait 2", "screen");
+				Assert.Contains("scene: stageSelection", home);
+				Assert.Contains("button stage10 \"1 - 1\"", home);
+			}
+		}
+
+		[Fact]
+		public void M8_NextAfterTheLastStageGoesToTheEnding()
+		{
+			using (Play play = new Play("StageLevel=19")) {
+				play.Start("stageNameP");
+				Assert.Contains("text \"STAGE6-3\"", play.Screen());
+				ReachGoal(play);
+				Assert.Contains("scene: StartScene", play.Do("click next", "wait 2"));
+				Assert.Equal(2, FadeManager.Instance._ShowTitleMode);
+			}
+		}
+
+		[Fact]
+		public void M8_InLandscapeTheResultOpensTheAppsDialog()
+		{
+			using (Play play = new Play("StageLevel=2")) {
+				play.Do("rotate landscape");
+				play.Start();
+				ReachGoal(play);
+				string apps = play.Do("click unisonApp", "wait 0.5", "screen");
+				Assert.Contains("button iconFS \"FantasticSteps\"", apps);
+				Assert.DoesNotContain("label title", apps);
+				string back = play.Do("wait 0.5", "click Close", "wait 1", "screen");
+				Assert.Contains("label title \"S T A G E  C L E A R !\"", back);
+				Assert.DoesNotContain("dialogButton", back);
+				Assert.Contains("open: itms-apps://itunes.apple.com/app/idYOUR_FS_APP_ID", play.Do("click unisonApp", "wait 1", "click iconFS"));
+			}
+		}
+
+		[Fact]
+		public void M9_TheBackButtonStopsTheGameAndAsksBeforeGoingHome()
+		{
+			using (Play play = new Play("StageLevel=2")) {
+				play.Start();
+				Play.ClearEnemies();
+				string dialog = play.Do("click back", "wait 0.2", "screen");
+				Assert.Contains("ad: banner shown", dialog);
+				Assert.Contains("label dialogUiP \"Are you sure\\nyou want to\\nquit the game？\"", dialog);
+				Assert.Equal(Time(dialog), Time(play.Do("wait 2", "screen")));
+				Assert.Contains("ad: banner hidden", play.Do("click Continue"));
+				Assert.True(Time(play.Do("wait 2", "screen")) < Time(dialog));
+				Assert.Contains("scene: stageSelection", play.Do("click back", "click Quit", "wait 2"));
+			}
+		}
+
+		[Fact]
+		public void M10_TheBackKeyInGameAsksBeforeQuittingTheApp()
+		{
+			using (Play play = new Play("StageLevel=2")) {
+				play.Start();
+				Play.ClearEnemies();
+				Assert.Contains("quit the App？", play.Do("key escape", "wait 0.2", "screen"));
+				Assert.Equal(0f, UnityEngine.Time.timeScale);
+				Assert.DoesNotContain("quit\n", play.Do("click Continue", "wait 0.5"));
+				Assert.Equal(1f, UnityEngine.Time.timeScale);
+				Assert.EndsWith("quit\n", play.Do("key escape", "click Quit"));
+			}
+		}
+
+		[Fact]
+		public void M11_TheBgmChangesInTurnWhenTheAreaChanges()
+		{
+			string[] bgm = { "rock", "pop", "reggae", "ska", "hiphop" };
+			using (Play play = new Play("StageLevel=4")) {
+				string start = play.Start("1 - 3");
+				string first = Regex.Match(start.Substring(start.IndexOf("scene: stage1")), "sound: (rock|pop|reggae|ska|hiphop)").Groups[1].Value;
+				Assert.Contains("sound: uni1491", start);
+				ReachGoal(play);
+				string next = play.Do("click next", "wait 5", "screen");
+				Assert.Contains("text \"STAGE2-1\"", next);
+				Assert.Contains("sound: " + bgm[(System.Array.IndexOf(bgm, first) + 1) % 5] + "\n", next);
+				Assert.Contains("art: ground wall/snowWall, sky SkyBox Volume 2/DeepSpaceGreen/DSG", next);
+			}
+		}
+
+		[Fact]
+		public void M12_TheBannerHidesInPlayAndTheInterstitialShowsOnEveryThirdResult()
+		{
+			using (Play play = new Play("StageLevel=2 AdCountSaveKey=1")) {
+				Assert.Contains("ad: banner hidden", play.Start());
+				string first = ReachGoal(play);
+				Assert.Contains("ad: banner shown", first);
+				Assert.Contains("ad: interstitial shown", first);
+				play.Do("click replay", "wait 5");
+				string second = ReachGoal(play);
+				Assert.DoesNotContain("interstitial", second);
+				play.Do("click home", "wait 2");
+				Assert.Contains("AdCountSaveKey=4", play.Prefs());
+			}
+		}
 	}
 }
