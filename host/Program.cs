@@ -7,7 +7,6 @@ namespace MazeHost
 	{
 		public static void Main(string[] args)
 		{
-			Console.Out.Flush();
 			Game game = new Game(args, Console.Out);
 			string line;
 			while (!game.HasQuit && (line = Console.ReadLine()) != null) game.Command(line);

@@ -214,6 +214,7 @@ namespace Tests
 				Assert.Contains("label title \"S T A G E  C L E A R !\"", screen);
 				Assert.Contains("button next", screen);
 				Assert.Contains("HiScore=" + score.Groups[1].Value + "\nReviewRequest=1\nSelectStageKey=12\nStageLevel=4\n", play.Prefs());
+				Assert.Contains("StageLevel=4", play.PrefsFile);
 			}
 			using (Play play = new Play("StageLevel=5")) {
 				play.Start("1 - 2");

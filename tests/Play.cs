@@ -52,6 +52,13 @@ namespace Tests
 		/// <summary>Puts an object against Unity-chan, as if it had run into her.</summary>
 		public static void OntoUnitychan(GameObject o) { o.transform.position = Find("unitychan").transform.position + new Vector3(0.5f, 0, 0); }
 
-		public void Dispose() { File.Delete(_prefs); }
+		public string PrefsFile { get { return File.ReadAllText(_prefs); } }
+
+		/// <summary>No script may have failed meanwhile (the engine prints such errors and plays on, as Unity does).</summary>
+		public void Dispose()
+		{
+			File.Delete(_prefs);
+			Assert.DoesNotContain("error:", All);
+		}
 	}
 }
