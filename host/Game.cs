@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.IO;
-using System.Linq;
 using UnityEngine;
 
 namespace MazeHost
@@ -102,10 +101,8 @@ namespace MazeHost
 		{
 			Engine.Print("scene: " + Application.loadedLevelName);
 			foreach (GUI.Drawn d in GUI.LastFrame) Engine.Print(string.Format("{0} {1} {2}{3}", d.Kind, d.Style, Quote(d.Text), d.Enabled ? "" : " disabled"));
-			foreach (GameObject go in Engine.SceneObjects().Where(g => g.activeInHierarchy)) {
-				GUIText text = go.GetComponent<GUIText>();
-				if (text != null && text.enabled && text.text != "" && text.color.a > 0) Engine.Print("text " + Quote(text.text));
-			}
+			foreach (GUIText text in Engine.Active<GUIText>())
+				if (text.enabled && text.text != "" && text.color.a > 0) Engine.Print("text " + Quote(text.text));
 			GameObject plane = GameObject.Find("Plane");
 			Skybox sky = Camera.main != null ? Camera.main.GetComponent<Skybox>() : null;
 			if (plane != null && sky != null)

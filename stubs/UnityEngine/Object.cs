@@ -67,7 +67,6 @@ namespace UnityEngine
 			if (inScene) Engine.AddToScene(this);
 		}
 
-		internal override bool IsAlive { get { return !_destroyed; } }
 		public bool activeSelf { get { return _active; } }
 		public bool activeInHierarchy { get { return _active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 
@@ -110,7 +109,7 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName)
 		{
-			foreach (Component c in _components.ToArray()) if (c is MonoBehaviour) Engine.Call(c, methodName);
+			Engine.Send(this, methodName, null);
 		}
 
 		public static GameObject Find(string name)
@@ -197,7 +196,6 @@ namespace UnityEngine
 
 		internal void Step()
 		{
-			if (_done || !_owner.IsAlive) { _done = true; return; }
 			if (!_root.MoveNext()) { _done = true; return; }
 			_wait = _root.Current;
 			if (_wait is WaitForSeconds) _resumeAt = Time.time + ((WaitForSeconds)_wait)._seconds;
