@@ -41,14 +41,14 @@ namespace MazeHost
 			if (words.Length == 0) return;
 			string rest = line.Trim().Substring(words[0].Length).Trim();
 			switch (words[0]) {
-			case "wait": Run(Seconds(words[1])); break;
+			case "wait": if (HasNumbers(words, 1)) Run(Seconds(words[1])); break;
 			case "click": Click(rest.Replace("\\n", "\n")); break;
 			case "key":
 				if (rest != "escape") { Engine.Print("unknown key: " + rest); break; }
 				Input.Press(KeyCode.Escape);
 				Run(1);
 				break;
-			case "swipe": Swipe(Number(words[1]), Number(words[2]), Seconds(words[3])); break;
+			case "swipe": if (HasNumbers(words, 3)) Swipe(Number(words[1]), Number(words[2]), Seconds(words[3])); break;
 			case "rotate":
 				ScreenOrientation to = rest == "landscape" ? ScreenOrientation.LandscapeLeft : ScreenOrientation.Portrait;
 				Engine.Print(Screen.Rotate(to) ? "rotated: " + rest : "rotate: not allowed");
@@ -60,6 +60,18 @@ namespace MazeHost
 			case "quit": Application.Quit(); break;
 			default: Engine.Print("unknown command: " + words[0]); break;
 			}
+		}
+
+		/// <summary>Whether the command has this many numbers after its name; else says so.</summary>
+		static bool HasNumbers(string[] words, int count)
+		{
+			float number;
+			for (int i = 1; i <= count; i++)
+				if (i >= words.Length || !float.TryParse(words[i], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out number)) {
+					Engine.Print("bad arguments: " + string.Join(" ", words));
+					return false;
+				}
+			return true;
 		}
 
 		static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }

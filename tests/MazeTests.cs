@@ -318,6 +318,14 @@ namespace Tests
 				Assert.Contains("text \"STAGE2-1\"", next);
 				Assert.Contains("sound: " + bgm[(System.Array.IndexOf(bgm, first) + 1) % 5] + "\n", next);
 				Assert.Contains("art: ground wall/snowWall, sky SkyBox Volume 2/DeepSpaceGreen/DSG", next);
+
+				// A sound sequence stopped at its second sound plays no more of it, and the next one starts at its first
+				SoundPlayer._Instance.PlaySE(new[] { "SE_goal_1", "SE_goal_2", "SE_goal_3" });
+				Assert.Contains("sound: uni1475", play.Do("wait 1.5"));
+				SoundManager.Instance.StopBGM();
+				Assert.DoesNotContain("sound: tugi", play.Do("wait 2"));
+				SoundPlayer._Instance.PlaySE(new[] { "SE_lose_1", "SE_lose_2" });
+				Assert.EndsWith("sound: uni1510\n", play.All);
 			}
 		}
 

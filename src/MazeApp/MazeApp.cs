@@ -10,6 +10,7 @@ public class SoundManager : MonoBehaviour
   private bool _isPlaying = false;
   private Dictionary<string, AudioClipInfo> _audioClips = new Dictionary<string, AudioClipInfo>();
   private static SoundManager _Instance;
+  private IEnumerator _callbackCoroutine;
 
   public bool _IsPlaying { get { return _isPlaying; } }
   public static SoundManager Instance
@@ -87,7 +88,8 @@ public class SoundManager : MonoBehaviour
 
     _audioSource.PlayOneShot(audioClipInfo._Clip);
     _isPlaying = true;
-    StartCoroutine(SoundPlayDidFinishedCallback(audioClipInfo._Clip.length, callback));
+    _callbackCoroutine = SoundPlayDidFinishedCallback(audioClipInfo._Clip.length, callback);
+    StartCoroutine(_callbackCoroutine);
     return true;
   }
 
@@ -100,6 +102,7 @@ public class SoundManager : MonoBehaviour
   public void StopBGM()
   {
     if (_IsPlaying) {
+      StopCoroutine(_callbackCoroutine);
       GetComponent<AudioSource>().Stop();
       _isPlaying = false;
     }
@@ -119,6 +122,7 @@ public class SoundManager : MonoBehaviour
         {
           gameObject.GetComponent<AudioSource>().volume -= 0.1f;
           if(gameObject.GetComponent<AudioSource>().volume == 0.0f) {
+            StopCoroutine(_callbackCoroutine);
             gameObject.GetComponent<AudioSource>().Stop();
             _isPlaying = false;
             yield break;
@@ -178,6 +182,7 @@ public class SoundPlayer : MonoBehaviour
       Debug.Log ("注意！再生中。");
       return;
     }
+    _playSoundNo = 0;
     _soundArray = soundArray;
     SoundManager.Instance.PlayedSoundWithCallback(_soundArray[_playSoundNo], soundContinuousPlaybackCallback);
   }

@@ -577,7 +577,7 @@ public class DialogScript: MonoBehaviour {
 				break;
 			case DialogType.UnisonApp:
 				if( GUILayout.Button( _okButtonTitle , "dialogButton"  ) ) {
-					if( FadeManager.Instance._IsFade ) { return; }
+					if( FadeManager.Instance._IsFade ) { break; }
 
 					StartCoroutine( closeUnisonAppsView() );
 				}
