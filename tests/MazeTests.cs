@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>The maze jobs M1 to M12, from the start.</summary>
+	/// <summary>The maze, played from the start.</summary>
 	public class MazeTests
 	{
 		static int Time(string screen) { return int.Parse(Regex.Match(screen, "text \"TIME:(-?\\d+)\"").Groups[1].Value); }
@@ -28,7 +28,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void M1_StageStartsWithItsMazeGoalUnitychanEnemiesItemsOpeningAndTimer()
+		public void StageStartsWithItsMazeGoalUnitychanEnemiesItemsOpeningAndTimer()
 		{
 			using (Play play = new Play("StageLevel=2")) {
 				string opening = play.Do("wait 0.5", "click 1 - 1", "wait 2", "screen");
@@ -54,7 +54,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void M2_FirstPlayShowsTenTutorialDialogsStopsTimeAndBlinksTheJoystick()
+		public void FirstPlayShowsTenTutorialDialogsStopsTimeAndBlinksTheJoystick()
 		{
 			using (Play play = new Play()) {
 				play.Do("wait 0.5", "click OK", "click OK", "click OK", "click OK", "click 1 - 1", "wait 6");
@@ -78,7 +78,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void M3_TheJoystickWalksAndTurnsUnitychanButNotDuringTheOpening()
+		public void TheJoystickWalksAndTurnsUnitychanButNotDuringTheOpening()
 		{
 			using (Play play = new Play("StageLevel=2")) {
 				play.Do("wait 0.5", "click 1 - 1", "wait 1");
@@ -101,7 +101,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void M4_EnemiesHurtByTheirKindThenStiffnessAndInvincibility()
+		public void EnemiesHurtByTheirKindThenStiffnessAndInvincibility()
 		{
 			using (Play play = new Play("StageLevel=2")) {
 				play.Start();
@@ -126,7 +126,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void M4_HarderAreasHurtMoreAndNoHpIsGameOver()
+		public void HarderAreasHurtMoreAndNoHpIsGameOver()
 		{
 			using (Play play = new Play("StageLevel=19")) {
 				play.Start("stageNameP");
@@ -147,7 +147,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void M5_ItemsAddTimeAndHpButNeverAboveOneHundred()
+		public void ItemsAddTimeAndHpButNeverAboveOneHundred()
 		{
 			using (Play play = new Play("StageLevel=2")) {
 				play.Start();
@@ -178,7 +178,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void M6_TimeUpEndsTheGameWithTheScoreAndBestScore()
+		public void TimeUpEndsTheGameWithTheScoreAndBestScore()
 		{
 			using (Play play = new Play("StageLevel=2")) {
 				play.Start();
@@ -199,7 +199,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void M7_ReachingTheGoalClearsTheStageScoresDoubleWithBonusAndUnlocksTheNext()
+		public void ReachingTheGoalClearsTheStageScoresDoubleWithBonusAndUnlocksTheNext()
 		{
 			using (Play play = new Play("StageLevel=3")) {
 				play.Start("1 - 3");
@@ -224,7 +224,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void M8_ResultButtonsReplayGoToTheNextStageShareAndGoHome()
+		public void ResultButtonsReplayGoToTheNextStageShareAndGoHome()
 		{
 			using (Play play = new Play("StageLevel=2")) {
 				play.Start();
@@ -247,7 +247,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void M8_NextAfterTheLastStageGoesToTheEnding()
+		public void NextAfterTheLastStageGoesToTheEnding()
 		{
 			using (Play play = new Play("StageLevel=19")) {
 				play.Start("stageNameP");
@@ -259,7 +259,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void M8_InLandscapeTheResultOpensTheAppsDialog()
+		public void InLandscapeTheResultOpensTheAppsDialog()
 		{
 			using (Play play = new Play("StageLevel=2")) {
 				play.Do("rotate landscape");
@@ -276,7 +276,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void M9_TheBackButtonStopsTheGameAndAsksBeforeGoingHome()
+		public void TheBackButtonStopsTheGameAndAsksBeforeGoingHome()
 		{
 			using (Play play = new Play("StageLevel=2")) {
 				play.Start();
@@ -292,7 +292,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void M10_TheBackKeyInGameAsksBeforeQuittingTheApp()
+		public void TheBackKeyInGameAsksBeforeQuittingTheApp()
 		{
 			using (Play play = new Play("StageLevel=2")) {
 				play.Start();
@@ -306,7 +306,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void M11_TheBgmChangesInTurnWhenTheAreaChanges()
+		public void TheBgmChangesInTurnWhenTheAreaChanges()
 		{
 			string[] bgm = { "rock", "pop", "reggae", "ska", "hiphop" };
 			using (Play play = new Play("StageLevel=4")) {
@@ -330,7 +330,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void M12_TheBannerHidesInPlayAndTheInterstitialShowsOnEveryThirdResult()
+		public void TheBannerHidesInPlayAndTheInterstitialShowsOnEveryThirdResult()
 		{
 			using (Play play = new Play("StageLevel=2 AdCountSaveKey=1")) {
 				Assert.Contains("ad: banner hidden", play.Start());

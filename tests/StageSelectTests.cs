@@ -3,11 +3,11 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>The stage-select jobs S1 to S9, from the start.</summary>
+	/// <summary>The stage select, played from the start.</summary>
 	public class StageSelectTests
 	{
 		[Fact]
-		public void S1_ScreenShowsUnlockedAndLockedStagesBestScoreStageNameArtAndBgm()
+		public void ScreenShowsUnlockedAndLockedStagesBestScoreStageNameArtAndBgm()
 		{
 			using (Play play = new Play("StageLevel=4 HiScore=1234")) {
 				string screen = play.Do("wait 0.5", "screen");
@@ -24,7 +24,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void S2_FirstStartShowsFourTutorialDialogsWhileTheStagesWait()
+		public void FirstStartShowsFourTutorialDialogsWhileTheStagesWait()
 		{
 			using (Play play = new Play()) {
 				string first = play.Do("wait 0.5", "screen");
@@ -40,7 +40,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void S3_TheStageButtonPicksTheNewestStageAndTheFadeBlocksOtherChoices()
+		public void TheStageButtonPicksTheNewestStageAndTheFadeBlocksOtherChoices()
 		{
 			using (Play play = new Play("StageLevel=5")) {
 				string output = play.Do("wait 0.5", "click stageNameP", "click 1 - 1", "wait 3");
@@ -51,7 +51,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void S4_ResetRemovesTheSavedGameDataOnlyWhenConfirmed()
+		public void ResetRemovesTheSavedGameDataOnlyWhenConfirmed()
 		{
 			using (Play play = new Play("StageLevel=7 HiScore=99 ReviewRequest=0 ReviewDisplayRate=1 AdCountSaveKey=3")) {
 				play.Do("wait 0.5", "click Best:99", "click Cancel", "wait 1");
@@ -65,7 +65,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void S5_AfterAnAreaIsClearedTheGameAsksForAReview()
+		public void AfterAnAreaIsClearedTheGameAsksForAReview()
 		{
 			using (Play play = new Play("StageLevel=4 ReviewRequest=1")) {
 				string first = play.Do("wait 0.5", "screen");
@@ -81,7 +81,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void S5_WithoutAReviewTheInterstitialShowsOnEverySixthVisit()
+		public void WithoutAReviewTheInterstitialShowsOnEverySixthVisit()
 		{
 			using (Play play = new Play("StageLevel=2 ReviewRequest=0 AdCountSaveKey=1")) {
 				Assert.Contains("ad: interstitial shown ca-app-pub-XXXXXXXXXXXXXXXX/ANDROID_INTERSTITIAL", play.Do("wait 0.5"));
@@ -94,7 +94,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void S6_AppButtonsOpenTheHomepageAndTheStore()
+		public void AppButtonsOpenTheHomepageAndTheStore()
 		{
 			using (Play play = new Play("StageLevel=2")) {
 				Assert.Contains("open: http://blog.example/brightfield/entry-12022618736.html", play.Do("click unisonApp"));
@@ -103,7 +103,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void S7_LineSharesTheEscapedTextAndUrl()
+		public void LineSharesTheEscapedTextAndUrl()
 		{
 			using (Play play = new Play("StageLevel=2")) {
 				Assert.Contains("open: http://line.me/R/msg/text/?3D+Action+Game+App!+UnityChan+In+WonderMaze+is+fun!+Let%27s+play+%2c+you+all!%0ahttps%3a%2f%2fitunes.apple.com%2fus%2fapp%2funitychan-in-wondermaze%2fidXXXXXXXXX%3fmt%3d8\n",
@@ -112,7 +112,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void S8_TheBackKeyAsksBeforeQuitting()
+		public void TheBackKeyAsksBeforeQuitting()
 		{
 			using (Play play = new Play("StageLevel=2", "--lang", "ja")) {
 				Assert.Contains("label dialogUiP \"アプリを終了しますか？\"", play.Do("wait 0.5", "key escape", "wait 0.2", "screen"));
@@ -123,7 +123,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void S9_TurningTheDeviceRefreshesTheBanner()
+		public void TurningTheDeviceRefreshesTheBanner()
 		{
 			using (Play play = new Play("StageLevel=2")) {
 				string output = play.Do("wait 0.5", "rotate landscape", "wait 0.2", "screen");
