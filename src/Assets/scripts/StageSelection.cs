@@ -49,8 +49,8 @@ public class StageSelection : MonoBehaviour
 		Screen.autorotateToLandscapeLeft = true;
 		Screen.autorotateToLandscapeRight = true;
 
-		_hiScore = PlayerPrefs.GetInt("HiScore");
-		_stageLevel = PlayerPrefs.GetInt("StageLevel",1);
+		_hiScore = PlayerPrefs.GetInt(Constants.HiscoreSaveKey);
+		_stageLevel = PlayerPrefs.GetInt(Constants.PlayerQuestLevelKey,1);
 
 		_unisonAppName = new string[]{string.Empty, string.Empty, string.Empty};
 
@@ -198,7 +198,7 @@ public class StageSelection : MonoBehaviour
 			yield return null;
 		}
 		
-		if (!PlayerPrefs.HasKey("ReviewRequest"))
+		if (!PlayerPrefs.HasKey(Constants.IsReviewRequestKey))
 		{
 			Debug.Log("レビューブレイク");
 			yield break;
@@ -207,7 +207,7 @@ public class StageSelection : MonoBehaviour
 		string firstText = null;
 		string nextText = null;
 
-		int showReviewNo = PlayerPrefs.GetInt("ReviewRequest",0);
+		int showReviewNo = PlayerPrefs.GetInt(Constants.IsReviewRequestKey,0);
 		
 		if (showReviewNo == 6)
 		{
@@ -232,7 +232,7 @@ public class StageSelection : MonoBehaviour
 
 		} else {
 			// レビューリクエスト
-			int displayRate = 10 + PlayerPrefs.GetInt("ReviewDisplayRate",0)*3;
+			int displayRate = 10 + PlayerPrefs.GetInt(Constants.ReviewDisplayRateKey,0)*3;
 			if (displayRate > 20)
 			{
 				displayRate = 20;
@@ -261,17 +261,17 @@ public class StageSelection : MonoBehaviour
 
 		if (nextText != null)
 		{
-			PlayerPrefs.DeleteKey("ReviewRequest");
+			PlayerPrefs.DeleteKey(Constants.IsReviewRequestKey);
 			PlayerPrefs.Save();
 			
 			DialogScript._Instance.showDialog(DialogScript.DialogType.Review,nextText);
 		} else {
-			int interstitialAdCount = PlayerPrefs.GetInt("AdCountSaveKey",0);
+			int interstitialAdCount = PlayerPrefs.GetInt(Constants.InterstitialAdCountSaveKey,0);
 			if (interstitialAdCount++%6 == 1)
 			{
 				AdMobManager.Instance.ShowInterstitial();
 			}
-			PlayerPrefs.SetInt("AdCountSaveKey",interstitialAdCount);
+			PlayerPrefs.SetInt(Constants.InterstitialAdCountSaveKey,interstitialAdCount);
 		}
 
 		yield break;
@@ -685,7 +685,7 @@ public class StageSelection : MonoBehaviour
 		playSE_OK();
 
 		Debug.Log(string.Format("ステージセーブ{0}",stageNo));
-		PlayerPrefs.SetInt("SelectStageKey",stageNo);
+		PlayerPrefs.SetInt(Constants.SelectStageKey,stageNo);
 		PlayerPrefs.Save();
 		
 		yield return null;

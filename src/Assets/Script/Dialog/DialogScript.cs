@@ -539,20 +539,20 @@ public class DialogScript: MonoBehaviour {
 					SoundPlayer._Instance.PlaySeOne("SE_cancel");
 
 					// ハイスコア削除
-					if( PlayerPrefs.HasKey("HiScore") == true ) {
-						PlayerPrefs.DeleteKey("HiScore");
+					if( PlayerPrefs.HasKey(Constants.HiscoreSaveKey) == true ) {
+						PlayerPrefs.DeleteKey(Constants.HiscoreSaveKey);
 					}
 
 					// レベル削除
-					if( PlayerPrefs.HasKey("StageLevel") == true ) {
-						PlayerPrefs.DeleteKey("StageLevel");
+					if( PlayerPrefs.HasKey(Constants.PlayerQuestLevelKey) == true ) {
+						PlayerPrefs.DeleteKey(Constants.PlayerQuestLevelKey);
 					}
 
-					if( PlayerPrefs.HasKey("ReviewRequest") == true ) {
-						PlayerPrefs.DeleteKey("ReviewRequest");
+					if( PlayerPrefs.HasKey(Constants.IsReviewRequestKey) == true ) {
+						PlayerPrefs.DeleteKey(Constants.IsReviewRequestKey);
 					}
-					if( PlayerPrefs.HasKey("ReviewDisplayRate") == true ) {
-						PlayerPrefs.DeleteKey("ReviewDisplayRate");
+					if( PlayerPrefs.HasKey(Constants.ReviewDisplayRateKey) == true ) {
+						PlayerPrefs.DeleteKey(Constants.ReviewDisplayRateKey);
 					}
 
 					PlayerPrefs.Save();
@@ -619,9 +619,9 @@ public class DialogScript: MonoBehaviour {
 	/// <summary>レビュー用の画面に遷移する</summary>
 	void gotoReview()
 	{
-		int reviewDisplayRate = PlayerPrefs.GetInt( "ReviewDisplayRate", 0 );
+		int reviewDisplayRate = PlayerPrefs.GetInt( Constants.ReviewDisplayRateKey, 0 );
 
-		PlayerPrefs.SetInt( "ReviewDisplayRate", ++reviewDisplayRate );
+		PlayerPrefs.SetInt( Constants.ReviewDisplayRateKey, ++reviewDisplayRate );
 		PlayerPrefs.Save();
 
 		//遷移先がGooglePlayの場合のURLスキーム

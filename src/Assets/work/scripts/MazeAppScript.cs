@@ -274,7 +274,7 @@ public class MazeAppScript : MonoBehaviour {
 			_unisonAdSpace = 130;
 		}		
         
-		_interstitialAdCount = PlayerPrefs.GetInt("AdCountSaveKey", 0);
+		_interstitialAdCount = PlayerPrefs.GetInt(Constants.InterstitialAdCountSaveKey, 0);
 		_adMobManager = AdMobManager.Instance;
 		//ランダムクラス
 		_random = new System.Random(Environment.TickCount);
@@ -299,11 +299,11 @@ public class MazeAppScript : MonoBehaviour {
         //前回のスコアを読み込み
         loadPrefs();
 		//選択したステージを読み込む
-		_stageData = PlayerPrefs.GetInt("SelectStageKey");
+		_stageData = PlayerPrefs.GetInt(Constants.SelectStageKey);
 		
-		_playerQuestLevel = PlayerPrefs.GetInt("StageLevel", 1);
+		_playerQuestLevel = PlayerPrefs.GetInt(Constants.PlayerQuestLevelKey, 1);
 		//レビュー促進を無効する
-		PlayerPrefs.SetInt("ReviewRequest", 0);
+		PlayerPrefs.SetInt(Constants.IsReviewRequestKey, 0);
 		
 		//BGMをセットする
 		setBgm();
@@ -871,7 +871,7 @@ public class MazeAppScript : MonoBehaviour {
 	}
 	
 	private void saveInterstitialAdCount() {
-		PlayerPrefs.SetInt("AdCountSaveKey", _interstitialAdCount);
+		PlayerPrefs.SetInt(Constants.InterstitialAdCountSaveKey, _interstitialAdCount);
 		PlayerPrefs.Save();
 	}
 	
@@ -911,12 +911,12 @@ public class MazeAppScript : MonoBehaviour {
 	
 	//()前回のスコアをロードする
 	private void loadPrefs(){
-		_hiScore = PlayerPrefs.GetInt("HiScore");
+		_hiScore = PlayerPrefs.GetInt(Constants.HiscoreSaveKey);
 	}
 
 	//()スコアをセーブする
 	private void savePrefs(){
-		PlayerPrefs.SetInt("HiScore", _hiScore);
+		PlayerPrefs.SetInt(Constants.HiscoreSaveKey, _hiScore);
         PlayerPrefs.Save();
 	}
 	
@@ -1895,10 +1895,10 @@ public class MazeAppScript : MonoBehaviour {
 		if (_playerQuestLevel <= clearedStageLevel) {
 			//次のステージ番号データをセットする
 			_playerQuestLevel = clearedStageLevel + 1;
-			PlayerPrefs.SetInt("StageLevel", _playerQuestLevel);
+			PlayerPrefs.SetInt(Constants.PlayerQuestLevelKey, _playerQuestLevel);
 			//レビュー促進タイミングの場合、レビューを促進するためのデータを残す
 			if (_playerQuestLevel > 3 && _playerQuestLevel % 3 == 1) {
-				PlayerPrefs.SetInt("ReviewRequest", _stageData / 10 % 10);
+				PlayerPrefs.SetInt(Constants.IsReviewRequestKey, _stageData / 10 % 10);
 			}
 			PlayerPrefs.Save();
 			_isShowNextButton = true;
