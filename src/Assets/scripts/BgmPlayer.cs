@@ -64,7 +64,7 @@ public class BgmPlayer : MonoBehaviour {
 			{
 				//audioソースにBgmのclip代入,ループ指定
 				_audioSource = gameObject.AddComponent<AudioSource> ();
-				_audioSource.volume = 0.7f;
+				_audioSource.volume = Constants.BgmVolume;
 				_audioSource.loop = true;
 			}
 			//BGMを再生する

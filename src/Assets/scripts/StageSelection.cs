@@ -33,13 +33,13 @@ public class StageSelection : MonoBehaviour
 		{
 			_currentGuiSkin = _guiSkinIPad;
 			_guiAdSpace = 90 * magnification;
-			_guiAdSpaceIcon = 340;
+			_guiAdSpaceIcon = Constants.IconAdSizeIpad;
 			_unisonAdButtonSize = 300;
 
 		} else {
 			_currentGuiSkin = _guiSkin;
 			_guiAdSpace = 50 * magnification;
-			_guiAdSpaceIcon = 150;
+			_guiAdSpaceIcon = Constants.IconAdSize;
 			_unisonAdButtonSize = 130;
 		}
 		

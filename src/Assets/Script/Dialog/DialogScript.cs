@@ -275,12 +275,12 @@ public class DialogScript: MonoBehaviour {
 				Debug.Log( "アンドロイド" );
 				//100ボタン
 				//50rect.height
-				_buttonHeight = 100 + (int)( 50f * Constants.getDisplayMagnification() );
+				_buttonHeight = 100 + (int)( Constants.AndroidAdHeight * Constants.getDisplayMagnification() );
 			}
 			else
 			{
 				Debug.Log( "アンドロイドタブレット" );
-				_buttonHeight = 100 + (int)( 90f * Constants.getDisplayMagnification() );
+				_buttonHeight = 100 + (int)( Constants.AndroidTabletAdHeight * Constants.getDisplayMagnification() );
 			}
 		}
 
@@ -294,7 +294,7 @@ public class DialogScript: MonoBehaviour {
 		if( _isShowDialog == false ) { return; }
 
 		GUI.skin = _currentGuiSkin;
-		GUI.depth = -5;
+		GUI.depth = Constants.DialogGuiDepth;
 
 		//おすすめアプリ
 		if( _currentDialogType == DialogType.UnisonApp ){

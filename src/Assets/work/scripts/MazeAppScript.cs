@@ -57,17 +57,17 @@ public class MazeAppScript : MonoBehaviour {
 	private HPBer _hpBer_C;
 	
 	//プレイヤーのパワー
-	public int _Power = 100;
+	public int _Power = Constants.PlayerHP;
 	//プレイヤーの体力ゲージ
 	public GUIText _HPTexture;
 	
 	//制限時間
-	private int _GameTime = 40;
+	private int _GameTime = Constants.GameTime;
 	public GUIText _TimeTexture;
 	
 	//プレイヤーの残り時間
-	private int _playerTime = 40;
-	private int _endTime = 40;
+	private int _playerTime = Constants.GameTime;
+	private int _endTime = Constants.GameTime;
 	
 	public int _StageData {
 		get {
@@ -246,7 +246,7 @@ public class MazeAppScript : MonoBehaviour {
 		}
 				
 		if (Constants.GetIosDeviceType == Constants.IosDeviceType.kIosDeviceIpadRetina) {
-			_guiAdSpace = 180;
+			_guiAdSpace = Constants.BannerAdSizeIpad;
 			_stageNoText.fontSize = 50;
 			_unisonAdSpace = 300;
 			_currentGuiSkin = _gameOverViewSkinIpad;
@@ -258,9 +258,9 @@ public class MazeAppScript : MonoBehaviour {
 			_gameOverViewSkin = null;
 			_gameOverViewSkinIpad = null;
 			if (Constants.GetIosDeviceType == Constants.IosDeviceType.kIosDeviceIPhone6Plus) {
-				_guiAdSpace = 150;			
+				_guiAdSpace = Constants.BannerAdSizeIphone6Plus;			
 			} else {
-				_guiAdSpace = 100;			
+				_guiAdSpace = Constants.BannerAdSizeIphone;			
 			}
 		}
 		
@@ -597,7 +597,7 @@ public class MazeAppScript : MonoBehaviour {
         }
         
         AudioSource audio = GetComponent<AudioSource>();
-        audio.volume = 0.7f; //ボリュームを調整する
+        audio.volume = Constants.BgmVolume; //ボリュームを調整する
         audio.clip = (AudioClip)Resources.Load(path);
         audio.Play();
 	}
@@ -667,9 +667,9 @@ public class MazeAppScript : MonoBehaviour {
 			const int C_FUNCTION_BUTTON_X_SPACE = 15;	//機能ボタンのｘ軸間隔
 			int functionButtonYInterval = 40;				//機能ボタンのｙ軸間隔
 			if(_unisonAdSpace == 300) {
-				GUILayout.Space(340);				
+				GUILayout.Space(Constants.IconAdSizeIpad);				
 			} else {
-				GUILayout.Space(150);
+				GUILayout.Space(Constants.IconAdSize);
 			}
 			
 			// ipad, ipodとして使う場合
@@ -943,13 +943,13 @@ public class MazeAppScript : MonoBehaviour {
 		createMazeData();
 		
 		//HP初期化
-		_Power = 100;
+		_Power = Constants.PlayerHP;
 		//HPグラフィックを更新１００
 		_hpBer_C.InitHPBer();
 		_gameEndFlag = false;
 		//ボタンの押下制限解除
 		_isButtonPushBlock = false;
-		_playerTime = 40;
+		_playerTime = Constants.GameTime;
 		
 	    _unitychanAnimator.SetBool ("Opening", true);
 	    yield return null;
@@ -1648,8 +1648,8 @@ public class MazeAppScript : MonoBehaviour {
 		_Power += power;
 		
 		//体力を回復させすぎない
-		if (_Power > 100) {
-			_Power = 100;
+		if (_Power > Constants.PlayerHP) {
+			_Power = Constants.PlayerHP;
 		}
 		StartCoroutine(_hpBer_C.changeHPBerValue(power, 1));
 		showGameEffect(_EffectItem, itemPosition, 1);
