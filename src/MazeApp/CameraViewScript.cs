@@ -124,10 +124,9 @@ public class CameraViewScript : MonoBehaviour {
   /// </summary>
   /// <returns>The camera after goal.</returns>
   public IEnumerator moveCameraAfterGoal() {
-    float[] forwardPositionValue = new float[3];
     float distance = 2;
     const float zoomTime = 1;
-    forwardPositionValue = calculateForwardPosition(distance);
+    float[] forwardPositionValue = calculateForwardPosition(distance);
 
     float x = forwardPositionValue[0];
     float y = forwardPositionValue[1];
@@ -161,14 +160,12 @@ public class CameraViewScript : MonoBehaviour {
   /// <returns>The camera.</returns>
   /// <param name="lookPosY">Look position y.</param>
   IEnumerator zoomCamera(float lookPosY) {
-    float[] forwardPositionValue = new float[3];
     float distance = 1;
     const float zoomTime = 1.5f;
-    forwardPositionValue = calculateForwardPosition(distance);
+    float[] forwardPositionValue = calculateForwardPosition(distance);
 
     float x = forwardPositionValue[0];
     float y = forwardPositionValue[1];
-    float face = forwardPositionValue[2];
 
     Vector3 targetPosition = target.transform.position;
     Vector3 zoomPosition = new Vector3(targetPosition.x + x, _unityChanHeight, targetPosition.z + y);
@@ -222,9 +219,8 @@ public class CameraViewScript : MonoBehaviour {
   /// </summary>
   /// <returns>The process.</returns>
   public IEnumerator OpeningProcess() {
-    float[] forwardPositionValue = new float[3];
     float distance = 1;
-    forwardPositionValue = calculateForwardPosition(distance);
+    float[] forwardPositionValue = calculateForwardPosition(distance);
 
     float x = forwardPositionValue[0];
     float z = forwardPositionValue[1];

@@ -101,9 +101,8 @@ public class BgmPlayer : MonoBehaviour {
 		}
 	}
 	
-	public IEnumerator FadeOut(float time)
+	public IEnumerator FadeOut(float fadeTime)
 	{
-		float fadeTime = time;
 		
 		if(_IsPlaying)
 		{

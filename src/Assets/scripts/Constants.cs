@@ -74,9 +74,9 @@ public static class Constants
 	}
 	
 	public static float getDisplayMagnification(){//表示倍率を取得する
-		float setddpi = ((float)Screen.dpi / 160.0f);
+		float setddpi = Screen.dpi / 160.0f;
 		float dpi =  Screen.dpi / 160.0f;
-		dpi = (int)(dpi / (float)1.0);   /* 小数点以下捨て */
+		dpi = (int)dpi;   /* 小数点以下捨て */
 		if(setddpi % 1.0f > 0.7f){
 			dpi += 1.0f;
 		}else if(setddpi % 1.0f > 0.2f && setddpi % 1.0f <= 0.5f){

@@ -32,17 +32,14 @@ public class TouchPadSwipe : TouchPad {
 		// Avoid jump at origin.
 		if (touch.deltaTime > 0) {
 			if (useX) {
-				float value = touchDelta.x * sensitivity;
-				position.x = value;
+				position.x = touchDelta.x * sensitivity;
 			} 
 			if (useY) {
-				float value = touchDelta.y * sensitivity;
-				position.y = value;
+				position.y = touchDelta.y * sensitivity;
 			}
 		}
 
 		// Store touch position for next frame.
-		lastTouchPos = touch.position;
 		lastTouchPos = touch.position;
 		
 		// Check for touches off of the joystick.
