@@ -16,9 +16,9 @@ public class MazeEnemy2DScript : MonoBehaviour {
 		_unityChan = GameObject.Find ("unitychan");
 		_correctionValues = Random.Range (0.9f, 1.1f);
 
-		int chr = _appScript._StageData / 10 % 10;
+		int stageNumber = _appScript._StageData / 10 % 10;
 		// ステージに応じたダメージ設定
-		switch (chr) {
+		switch (stageNumber) {
 		case 1:
 		case 2:
 			_damageValue = 20;

@@ -12,9 +12,9 @@ public class MazeSphereScript : MonoBehaviour {
 		_renderer = this.gameObject.GetComponentInChildren<MeshRenderer> ();
 		_appScript = Camera.main.GetComponent<MazeAppScript> ();
 		_unityChan = GameObject.Find ("unitychan");
-		int chr = _appScript._StageData / 10 % 10;
+		int stageNumber = _appScript._StageData / 10 % 10;
 		// ステージに応じたダメージ設定
-		switch (chr) {
+		switch (stageNumber) {
 		case 1:
 		case 2:
 			_damageValue = 10;

@@ -204,12 +204,12 @@ public class CameraViewScript : MonoBehaviour {
   /// <returns>The forward position.</returns>
   /// <param name="distance">Distance.</param>
   float[] calculateForwardPosition(float distance) {
-    float target_radian_y = target.transform.rotation.eulerAngles.y;
-    float degree = 360 - target_radian_y + 90;
+    float target_degree_y = target.transform.rotation.eulerAngles.y;
+    float degree = 360 - target_degree_y + 90;
     float x = Mathf.Cos(degree * (Mathf.PI / 180)) * distance;
     float y = Mathf.Sin(degree * (Mathf.PI / 180)) * distance;
 
-    float[] forwardPositionValue = {x, y, target_radian_y};
+    float[] forwardPositionValue = {x, y, target_degree_y};
 
     return forwardPositionValue;
   }
