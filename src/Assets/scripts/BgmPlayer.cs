@@ -103,7 +103,6 @@ public class BgmPlayer : MonoBehaviour {
 	
 	public IEnumerator FadeOut(float fadeTime)
 	{
-		
 		if(_IsPlaying)
 		{
 			if(GetComponent<AudioSource> ().volume > 0)
